@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using VELMENEX.APP;
+using VELMENEX.Biz;
+
+namespace VELMENEX.SDK.redsystem
+{
+    /// <summary>
+    /// Empty base type so promo variants can be handled alike.
+    /// </summary>
+    public class ChannelPromo : MonoBehaviour{
+    }
+}
