@@ -1,0 +1,55 @@
+// Stand-in for Unity's Input: mouse button 0 mirrored by touch 0, keys. The host sets the pointer and keys
+// (SetPointer, SetKey); edges (Down/Up) are seen during the first frame after a change.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode { None, A, D, S, W, Space, Mouse0 }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+	}
+
+	public static class Input
+	{
+		static bool down, wasDown, downEdge, upEdge;
+		static Vector3 pos, lastPos, delta;
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>(), keyEdges = new HashSet<KeyCode>();
+
+		/// <summary>Host side: the pointer (mouse button 0 / touch 0) is down or up at a screen position.</summary>
+		public static void SetPointer(bool isDown, Vector3 position) { down = isDown; pos = position; }
+		/// <summary>Host side: a key is held or released.</summary>
+		public static void SetKey(KeyCode key, bool isDown) { if (isDown) keys.Add(key); else keys.Remove(key); }
+
+		internal static void BeginFrame()
+		{
+			downEdge = down && !wasDown;
+			upEdge = !down && wasDown;
+			delta = wasDown && down ? pos - lastPos : Vector3.zero;
+			keyEdges.Clear();
+			foreach (var k in keys) if (!lastKeys.Contains(k)) keyEdges.Add(k);
+		}
+		internal static void EndFrame()
+		{
+			wasDown = down; lastPos = pos;
+			lastKeys.Clear(); lastKeys.UnionWith(keys);
+		}
+
+		public static Vector3 mousePosition => pos;
+		public static bool GetMouseButton(int button) { return button == 0 && down; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && downEdge; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && upEdge; }
+		public static bool GetKey(KeyCode key) { return key == KeyCode.Mouse0 ? down : keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Mouse0 ? downEdge : keyEdges.Contains(key); }
+		public static int touchCount => down || upEdge ? 1 : 0;
+		public static Touch GetTouch(int index)
+		{
+			return new Touch { position = pos, deltaPosition = delta, phase = downEdge ? TouchPhase.Began : upEdge ? TouchPhase.Ended : delta == Vector3.zero ? TouchPhase.Stationary : TouchPhase.Moved };
+		}
+	}
+}
