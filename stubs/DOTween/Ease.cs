@@ -1,6 +1,4 @@
 // Stand-in for DOTween's Ease (DG.Tweening): no registry serves it; the eases the game names, as Penner's equations.
-using System;
-
 namespace DG.Tweening
 {
 	public enum Ease { Linear, InQuad, OutQuad, InCubic, InQuint, InBack, OutBack, OutBounce }

@@ -160,7 +160,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			return GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+			return GameObject.live.Where(g => g.activeInHierarchy && !g.IsAsset).SelectMany(g => g.components).OfType<T>().ToArray();
 		}
 	}
 }
