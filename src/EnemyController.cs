@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using MovementEffects;
 using UnityEngine;
-using UnityEngine.AI;
-using UtilitiesToolbox.AsyncAwaitUtil;
 
 /// <summary>
 /// Drives one enemy through scripted point groups, then shoots at the player until killed.

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using MovementEffects;
 using UnityEngine;
 
 /// <summary>

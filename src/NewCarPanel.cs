@@ -1,9 +1,7 @@
 using Engine;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Popup announcing a newly unlocked car; closing it can refresh the in-game car and release the

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 
 /// <summary>

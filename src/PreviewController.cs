@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
-using MovementEffects;
 
 public class PreviewController : MonoBehaviour {
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using DG.Tweening;
-using DG.Tweening.Core;
 
 /// <summary>
 /// Level result popup; a win pays 2 diamonds plus the baotou count, tripled through an ad.

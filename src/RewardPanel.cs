@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using DG.Tweening;
-using DG.Tweening.Core;
 using Engine;
 
 /// <summary>
@@ -68,7 +66,7 @@ public class RewardPanel : BasePanel
     //当前金币每秒生产量*30min
     string GetRewardHalfHour()
     {
-        double temp = SlotPanel.Instance.UpdateOutccputSpeed();
+        double temp = (double)SlotPanel.Instance.UpdateOutccputSpeed();
         // 1800 seconds is 30 minutes; for example, 5 coins per second gives 9000.
         reward1 = (decimal)(temp * 1800);
         return reward1.FormatNum() ;

@@ -173,7 +173,7 @@ public class SlotManager : MonoBehaviour
                 sell = decimal.Parse(line[19]);
             }
             // Column 36 is passed both as a string and as an int.
-            item = new CarItem(int.Parse(line[0]), line[1], float.Parse(line[28]), cost, sell, float.Parse(line[20]), line[36], "",
+            item = new CarItem(int.Parse(line[0]), line[1], float.Parse(line[28]), sell, cost, float.Parse(line[20]), line[36], "",
                 decimal.Parse(line[15]), int.Parse(line[36]),line[35], int.Parse(line[24]), int.Parse(line[17]),line[9], int.Parse(line[21]), int.Parse(line[22]));
 
             carItemList.Add(item);

@@ -17,8 +17,8 @@ public class Vibrator{
     }
     //震动
     public void vibrate(long milliseconds){
-        // Nothing vibrates while GameData.MusicOpen equals 1.
-        if(GameData.MusicOpen == 1)
+        // Nothing vibrates while GameData.ZDOpen equals 1.
+        if(GameData.ZDOpen == 1)
         {
             return;
         }

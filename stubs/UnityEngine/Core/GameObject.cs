@@ -86,8 +86,8 @@ namespace UnityEngine
 				var old = transform;
 				var rt = ReplaceTransform();
 				rt.localPosition = old.localPosition; rt.localRotation = old.localRotation; rt.localScale = old.localScale;
-				if (old.parent != null) { int i = old.GetSiblingIndex(); old.parent.children[i] = rt; rt.parent = old.parent; }
-				foreach (var ch in old.children) { rt.children.Add(ch); ch.parent = rt; }
+				if (old.parent != null) { int i = old.GetSiblingIndex(); old.parent.children[i] = rt; rt.parent_ = old.parent; }
+				foreach (var ch in old.children) { rt.children.Add(ch); ch.parent_ = rt; }
 				return rt;
 			}
 			var c = (Component)Activator.CreateInstance(type, true);

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using VELMENEX.APP;
-using VELMENEX.Biz;
 
 namespace VELMENEX.SDK.redsystem
 {
