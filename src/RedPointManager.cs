@@ -25,12 +25,6 @@ public class RedPointManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The dots; when left unset, MainPanel's own dots are used once it has been made.
-    /// </summary>
-    public GameObject lotteryRedPoint;
-    public GameObject shopRedPoint;
-
     void Start()
     {
         SyncPointState(PointType.freeLottery);
@@ -53,25 +47,21 @@ public class RedPointManager : MonoBehaviour
         SyncPointState(PointType.freeShop);
     }
 
+    /// <summary>
+    /// Shows or hides one of MainPanel's dots, once MainPanel has been made.
+    /// </summary>
     public void SyncPointState(PointType type)
     {
-        if ((lotteryRedPoint == null || shopRedPoint == null) && UIManager.Instance.IsGetPanel(PanelType.MainPanel))
-        {
-            MainPanel mainPanel = (MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel);
-            if (lotteryRedPoint == null)
-                lotteryRedPoint = mainPanel.lotteryRedPoint;
-            if (shopRedPoint == null)
-                shopRedPoint = mainPanel.shopRedPoint;
-        }
+        if (!UIManager.Instance.IsGetPanel(PanelType.MainPanel))
+            return;
+        MainPanel mainPanel = (MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel);
         switch (type)
         {
             case PointType.freeLottery:
-                if (lotteryRedPoint != null)
-                    lotteryRedPoint.SetActive(GameData.Instance.freeLotteryCount > 0);
+                mainPanel.lotteryRedPoint.SetActive(GameData.Instance.freeLotteryCount > 0);
                 break;
             case PointType.freeShop:
-                if (shopRedPoint != null)
-                    shopRedPoint.SetActive(CanBuyShopCar());
+                mainPanel.shopRedPoint.SetActive(CanBuyShopCar());
                 break;
         }
     }
