@@ -189,7 +189,7 @@ public static class Scene
 		tools.killHeadRecttrans.GetComponent<Text>().text = "爆头击杀";
 		tools.killNorRecttrans = Child<Text>(hud, "killNormal", false).GetComponent<RectTransform>();
 		tools.killNorRecttrans.GetComponent<Text>().text = "击杀";
-		string[] sides = { "front", "back", "left", "right" };
+		string[] sides = { "front", "back", "right", "left" };
 		tools.playerHurtImgs = sides.Select(s => Child<Image>(hud, "hurt_" + s, false).gameObject).ToArray();
 		tools.bulletClipObj = Child(hud, "bulletClipObj", false);
 		tools.clipBullets = Enumerable.Range(0, 6).Select(i => Child<Image>(tools.bulletClipObj.transform, "clipBullet" + i, false).GetComponent<RectTransform>()).ToArray();

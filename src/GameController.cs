@@ -90,6 +90,11 @@ public class GameController : MonoBehaviour
         EventDispatcher.RemoveEventListener<int>("event_getexp", OnGetExp);
     }
 
+    void OnApplicationQuit()
+    {
+        GameData.Instance.SaveData();
+    }
+
     void Start()
     {
         GameData data = GameData.Instance;

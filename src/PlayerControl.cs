@@ -312,16 +312,16 @@ public class PlayerControl : MonoBehaviour
 
         float angle = Vector3.Angle(viewTrans.forward, dis);
 
-        // Vector3.Angle gives 0 to 180 only; the sign of the cross product's z picks the side, so
-        // angle ends up between -180 and 180.
-        if (chaji.z > 0)
+        // Vector3.Angle gives 0 to 180 only; the sign of the cross product's y (the up axis) picks
+        // the side, so angle ends up between -180 and 180.
+        if (chaji.y > 0)
         {
             angle *= -1;
         }
 
         // Index 0 is in front (within 45 degrees either way), 3 covers 45 to 135, 1 is behind and
-        // 2 covers -135 to -45. For example, an enemy 90 degrees off with a negative cross z gives
-        // angle 90 and index 3.
+        // 2 covers -135 to -45. For example, an enemy 90 degrees to the left (negative cross y)
+        // gives angle 90 and index 3.
         if (angle > -45f && angle <= 45)
         {
             ToolController.Instance.PlayerHurt(0);
