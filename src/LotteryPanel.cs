@@ -458,9 +458,9 @@ public class LotteryPanel : BasePanel
                 break;
 
             case LotteryGift.diamond40:
-                CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.diamond, 20, Vector3.zero);
-                GameData.Instance.diamondsNum += 20 ;
-                MrAdManager.Event("gold_get", "fromturn", 20.ToString());
+                CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.diamond, 40, Vector3.zero);
+                GameData.Instance.diamondsNum += 40 ;
+                MrAdManager.Event("gold_get", "fromturn", 40.ToString());
                 break;
         }
         // The last prize is stored on the main panel, and CheckShowAwardRoot is called after this

@@ -20,7 +20,6 @@ namespace UnityEngine
 			get { return parent_; }
 			set { SetParent(value, true); }
 		}
-		public Transform root { get { var t = this; while (t.parent_ != null) t = t.parent_; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
@@ -60,12 +59,6 @@ namespace UnityEngine
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public Transform Find(string n)
-		{
-			foreach (var c in children) if (c.gameObject.name == n) return c;
-			return null;
-		}
 
 		public Vector3 lossyScale
 		{
