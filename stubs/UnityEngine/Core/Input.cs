@@ -4,15 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, A, D, S, W, Space, Mouse0 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { A, D, S, W, Space, Mouse0 }
 
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position;
 		public Vector2 deltaPosition;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -49,7 +46,7 @@ namespace UnityEngine
 		public static int touchCount => down || upEdge ? 1 : 0;
 		public static Touch GetTouch(int index)
 		{
-			return new Touch { position = pos, deltaPosition = delta, phase = downEdge ? TouchPhase.Began : upEdge ? TouchPhase.Ended : delta == Vector3.zero ? TouchPhase.Stationary : TouchPhase.Moved };
+			return new Touch { deltaPosition = delta };
 		}
 	}
 }

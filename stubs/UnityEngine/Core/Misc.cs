@@ -10,7 +10,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; } = 1f / 60f;
 		public static float fixedDeltaTime => 1f / 60f;
 		public static int frameCount { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
+		public static float timeScale { get; } = 1f;
 	}
 
 	public static class Debug
@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value => (float)rng.NextDouble();
 	}
 
 	public enum RuntimePlatform { Android, IPhonePlayer }
@@ -38,12 +37,11 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 	}
 
-	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+	public enum RuntimeInitializeLoadType { AfterSceneLoad }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
 	{
-		public RuntimeInitializeOnLoadMethodAttribute() { }
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -66,12 +64,11 @@ namespace UnityEngine
 	}
 	public class AsyncOperation : YieldInstruction
 	{
-		public virtual bool isDone { get; protected set; }
+		public virtual bool isDone { get; }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 }

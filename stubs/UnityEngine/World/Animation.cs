@@ -65,16 +65,6 @@ namespace UnityEngine
 			return Start(clips[i], animation);
 		}
 
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
-
-		public bool IsPlaying(string name)
-		{
-			return playing && currentName == name;
-		}
-
 		private bool Start(AnimationClip c, string name)
 		{
 			if (playing && current == c && currentName == name)

@@ -5,16 +5,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; private set; }
 
-		public GameObject gameObject
-		{
-			get { return collider.gameObject; }
-		}
-
-		public Transform transform
-		{
-			get { return collider.transform; }
-		}
-
 		internal Collision(Collider collider)
 		{
 			this.collider = collider;

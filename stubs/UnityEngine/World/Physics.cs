@@ -34,7 +34,6 @@ namespace UnityEngine
 				hit = true;
 				hitInfo.distance = t;
 				hitInfo.point = ray.origin + ray.direction * t;
-				hitInfo.normal = (hitInfo.point - center).normalized;
 				hitInfo.collider = c;
 			}
 			return hit;
