@@ -46,14 +46,9 @@ public class ShopCarItem : MonoBehaviour
 
     private void GoldBuyBtnClick()
     {
-        if (carItem.ID > GameData.Instance.maxCarLevel)
-            return;
         Slot slot = FindEmptySlot();
         if (slot == null)
-        {
-            TipManager.ins.ShowText("没有空位");
             return;
-        }
         if (GameData.Instance.coinNum < (double)carItem.Buy_Gold)
         {
             TipManager.ins.ShowText("金币不足");
@@ -65,14 +60,9 @@ public class ShopCarItem : MonoBehaviour
 
     private void DiamondBuyBtnClick()
     {
-        if (carItem.ID > GameData.Instance.maxCarLevel)
-            return;
         Slot slot = FindEmptySlot();
         if (slot == null)
-        {
-            TipManager.ins.ShowText("没有空位");
             return;
-        }
         if (GameData.Instance.diamondsNum < carItem.buy_diamond)
         {
             TipManager.ins.ShowText("钻石不足");
@@ -83,15 +73,19 @@ public class ShopCarItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The first unlocked board slot with no car and no gift box; null when the board is full.
+    /// The first unlocked board slot with no car and no gift box; null when the car is locked, or
+    /// when the board is full (with a tip).
     /// </summary>
     private Slot FindEmptySlot()
     {
+        if (carItem.ID > GameData.Instance.maxCarLevel)
+            return null;
         foreach (Slot slot in SlotPanel.Instance.slots)
         {
             if (!slot.isTrash && slot.isEmpty())
                 return slot;
         }
+        TipManager.ins.ShowText("没有空位");
         return null;
     }
 
