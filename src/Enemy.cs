@@ -23,6 +23,12 @@ public class Enemy : MonoBehaviour
 
     public virtual void Hurt(float hurtHp, bool isHurtHead = false)
     {
+        // In a level taken with the doubled-gun boost (gameStrongType 1) every shot, hitscan or
+        // blast, hurts twice as hard.
+        if (GameController.isGaming && GameController.Instance.gameStrongType == 1)
+        {
+            hurtHp *= 2;
+        }
         HP -= hurtHp;
 
         // isDead makes the kill effects run only once. Later hits still push HP below zero.

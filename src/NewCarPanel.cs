@@ -92,11 +92,11 @@ public class NewCarPanel : BasePanel
             ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).UnlockTimeProp();
         }
 
-        // For IDs of 7 and above, diamondreward is not reassigned here and keeps its previous or
-        // serialized value.
+        // For IDs of 7 and above the ad-gated diamond amount is shown.
         if (carItem.ID >= 7)
         {//钻石、广告
             isBigSeven = true;
+            diamondreward = carItem.newcar_addiamond;
             GameController.Instance.AdObjActive(freeBtn.gameObject);
             GameController.Instance.AdObjActive(diamondReward);
         }

@@ -100,6 +100,9 @@ public class ResultPanel : BasePanel
         else
         {
             TJGsa.LevelFail(new TJGsa.Param { id = "level" + GameData.Instance.currentLevelID });
+            // A loss pays nothing.
+            rewardDiamondNum = 0;
+            rewardDiamondTxt.text = "0";
             SoundControl.Instance.PlayOtherSound("失败/terwin", 1f);
             GameLevelController.Instance.QuitGame();
         }
@@ -153,7 +156,6 @@ public class ResultPanel : BasePanel
         MrAdManager.Instance.ShowIncent(() =>
         {
             OnExit();
-            // On a loss rewardDiamondNum keeps its previous value, since only a win sets it.
             GameData.Instance.diamondsNum += rewardDiamondNum * 3;
             CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.diamond, 100, diamondTrans.position, 0.2f);
             ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).ShowMainPanel();

@@ -28,14 +28,16 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void LevelOneIsWonWithHeadShotsAndPaysTripleByAd()
+	public void LevelOneIsWonWithHeadShotsAndPaysTripleByAdThenALostLevelPaysNothing()
 	{
 		using (var game = new Session(new Dictionary<string, object> { ["DiamondsNum"] = "10" }))
 		{
 			string output = game.Run("click Canvas/MainPanel/startBtn", "wait 0.5", "look Canvas/GameStrongPanel/closeBtn",
 				"click Canvas/GameStrongPanel/closeBtn", "wait 3", "look CSGame/CSGameRoot",
 				"press", "wait 0.5", "move -140 0", "wait 1", "release", "look " + Hud + "/GunBulletTxt", "wait 5",
-				"press", "move 103 0", "wait 1", "release", "wait 2", "look Canvas/ResultPanel", "click Canvas/ResultPanel/freeBtn", "wait 1");
+				"press", "move 103 0", "wait 1", "release", "wait 2", "look Canvas/ResultPanel", "click Canvas/ResultPanel/freeBtn", "wait 1",
+				"click Canvas/MainPanel/startBtn", "wait 0.5", "click Canvas/GameStrongPanel/closeBtn", "wait 30", "look Canvas/ResultPanel",
+				"click Canvas/ResultPanel/freeBtn", "wait 1");
 
 			Assert.NotNull(Session.Line(output, "Canvas/GameStrongPanel/closeBtn"));
 			Assert.Contains("  Player at (0, 0, 4)\n", output);
@@ -45,12 +47,15 @@ public class LevelTests
 			Assert.Contains("GunBulletTxt \"12/12\"", output);
 			Assert.Contains("playerHpTxt \"90/100\"", output);
 			Assert.Matches("HUD/GunBulletTxt \"([0-9]|1[01])/12\"", output);
-			string result = output.Substring(output.IndexOf("Canvas/ResultPanel"));
-			Assert.Contains("successObj", result);
-			Assert.DoesNotContain("failObj", result);
-			Assert.Contains("LevelText \"第 1 关\"", result);
-			Assert.Contains("headText \"3\"", result);
-			Assert.Contains("rewardDiamondTxt \"2+3\"", result);
+			string[] results = Regex.Split(output, "(?m)^(?=Canvas/ResultPanel$)").Skip(1).ToArray();
+			Assert.Contains("successObj", results[0]);
+			Assert.DoesNotContain("failObj", results[0]);
+			Assert.Contains("LevelText \"第 1 关\"", results[0]);
+			Assert.Contains("headText \"3\"", results[0]);
+			Assert.Contains("rewardDiamondTxt \"2+3\"", results[0]);
+			Assert.Contains("failObj", results[1]);
+			Assert.Contains("LevelText \"第 2 关\"", results[1]);
+			Assert.Contains("rewardDiamondTxt \"0\"", results[1]);
 			Assert.Equal("25", game["DiamondsNum"]);
 			Assert.Equal("2", game["CurrentLevelID"]);
 			Assert.Contains("[SDK] TJGsa.LevelFinish level1", game.Log);
@@ -75,22 +80,23 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void WeakeningOfferWatchedHalvesTheEnemies()
+	public void TheBoostOfferWatchedHalvesTheEnemiesOrDoublesTheShots()
 	{
-		for (int run = 0; run < 12; run++)
+		var seen = new HashSet<bool>();
+		for (int run = 0; run < 16 && seen.Count < 2; run++)
 		{
 			using (var game = new Session(Save(10, 3, 100, ("GunLocked10", 80))))
 			{
 				string output = game.Run("click Canvas/MainPanel/startBtn", "wait 0.5", "look Canvas/GameStrongPanel",
 					"click Canvas/GameStrongPanel/adBtn", "wait 3", "press", "release", "look " + Hud + "/bloodTrans");
 				bool weak = output.Contains("weakEnemies");
-				Assert.Contains("bloodImg fill=" + (weak ? "0.27" : "0.77"), output);
+				Assert.NotEqual(weak, output.Contains("doubleGun"));
+				Assert.Contains("bloodImg fill=" + (weak ? "0.27" : "0.54"), output);
 				Assert.Contains("[SDK] MrAdManager.Event AD_superstart", game.Log);
-				if (weak)
-					return;
+				seen.Add(weak);
 			}
 		}
-		Assert.Fail("the weakening offer never came up");
+		Assert.Equal(2, seen.Count);
 	}
 
 	[Fact]
