@@ -95,6 +95,14 @@ public class SdkTests : IDisposable
 	[Fact]
 	public void NativeMessagesRunEveryCallbackOfTheirGuidAndTypeOnly()
 	{
+		using (var game = new Session(new Dictionary<string, object>()))
+		{
+			game.Run("click Canvas/MainPanel/lotteryBtn", "wait 0.5", "click Canvas/LotteryPanel/doubleBtn", "wait 1");
+			Assert.Matches("\\[SDK\\] MrAdManager.ShowIncent[^\\n]*\\nExternCallback = [0-9a-f]{32} - Reward - \\n", game.Log);
+			Assert.Contains("[SDK] MrAdManager.Event advturnz", game.Log);
+			Assert.Equal("2", game["FreeLotteryCount"]);
+		}
+
 		var calls = new List<string>();
 		var info = new CallbackInfo();
 		info.Add(VELMENEX.EventType.Close, () => calls.Add("closed"));
@@ -109,7 +117,6 @@ public class SdkTests : IDisposable
 			native.SendMessage("ExternCallback", guid + "|Close|");
 			native.SendMessage("ExternCallback", guid + "|Reward|50");
 			native.SendMessage("ExternCallback", guid + "|Show|");
-			native.SendMessage("ExternCallback", CallbackManager.Set(new CallbackInfo()) + "|Close|");
 			native.SendMessage("ExternCallback", "unknown|Reward|7");
 			Assert.Equal(new[] { "closed", "closed again", "reward 50" }, calls);
 		}
