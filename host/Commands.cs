@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The typed commands: a player's taps, drags, typing and touch, the passing of time, and a look
+/// The typed commands: a player's taps, drags, typing, touch and keys, the passing of time, and a look
 /// at the screen. Paths are the names that look prints, joined with '/'.
 /// </summary>
 public static class Commands
@@ -16,7 +16,7 @@ public static class Commands
 	static readonly Vector3 centre = new Vector3(540, 960, 0);
 	static Vector3 pointer = centre;
 
-	public const string Help = "commands: click PATH | drag PATH PATH | type PATH TEXT | press | move DX DY | release | wait SECONDS | look [PATH] | quit";
+	public const string Help = "commands: click PATH | drag PATH PATH | type PATH TEXT | press | move DX DY | release | key W|A|S|D|Space down|up | wait SECONDS | look [PATH] | quit";
 
 	/// <summary>Runs one command line (at least one frame) and returns what it prints.</summary>
 	public static string Run(string line)
@@ -69,6 +69,18 @@ public static class Commands
 				return "";
 			case "release":
 				Input.SetPointer(false, pointer);
+				return "";
+			case "key":
+				if (args.Length != 2 || !Enum.TryParse(args[0], true, out KeyCode key) || (args[1] != "down" && args[1] != "up"))
+					return "usage: key W|A|S|D|Space down|up\n";
+				// Held over exactly the frames between its down and its up: this command's frame runs
+				// before the key goes down, and after it goes up.
+				bool down = args[1] == "down";
+				if (down)
+					Player.Frame();
+				Input.SetKey(key, down);
+				if (!down)
+					Player.Frame();
 				return "";
 			case "wait":
 				if (!Number(rest, out float seconds) || seconds < 0)
@@ -228,7 +240,11 @@ public static class Commands
 		if (input != null)
 			sb.Append(" [input \"").Append(input.text).Append("\"]");
 		if (!(t is RectTransform))
+		{
 			sb.Append(" at (").Append(F(t.position.x)).Append(", ").Append(F(t.position.y)).Append(", ").Append(F(t.position.z)).Append(')');
+			Vector3 r = t.eulerAngles;
+			sb.Append(" rotation (").Append(F(r.x)).Append(", ").Append(F(r.y)).Append(", ").Append(F(r.z)).Append(')');
+		}
 		shows = visibleImage || sb.Length > start;
 		CanvasGroup group = go.GetComponent<CanvasGroup>();
 		if (group != null && group.enabled && group.alpha <= 0f)
@@ -242,6 +258,7 @@ public static class Commands
 
 	static string F(float v)
 	{
-		return v.ToString("0.##", CultureInfo.InvariantCulture);
+		// Adding 0 turns a rounded -0 into 0.
+		return (Math.Round(v, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 	}
 }

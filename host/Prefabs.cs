@@ -105,7 +105,7 @@ public static class Prefabs
 		controller.fireEffect = fire;
 	}
 
-	static Transform HitZone(GameObject enemyGo, Enemy enemy, string name, float height, float radius, bool isHead)
+	public static Transform HitZone(GameObject enemyGo, Enemy enemy, string name, float height, float radius, bool isHead)
 	{
 		GameObject zone = Child(enemyGo.transform, name);
 		zone.tag = "Enemy";

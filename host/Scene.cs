@@ -16,7 +16,8 @@ public static class Scene
 	/// <summary>What look shows by default: the UI and, during a level, the game's HUD.</summary>
 	public static readonly string[] Screens = { "Canvas", "CSGame/CSGameRoot/HUD", "TopCanvas" };
 
-	public static void Build()
+	/// <param name="rig">The rigs' test scene (BuildRig) in place of the game's.</param>
+	public static void Build(bool rig = false)
 	{
 		// The data holds numbers such as "2.5e+12" and "12%": read them the same way everywhere.
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
@@ -24,7 +25,17 @@ public static class Scene
 
 		Player.BeginScene();
 		Prefabs.Register();
+		if (rig)
+			BuildRig();
+		else
+			BuildMain();
+		Player.EndScene();
+		// The first frame: the scripts start (the main screen opens) before any input.
+		Player.Frame();
+	}
 
+	static void BuildMain()
+	{
 		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		Camera uiCamera = new GameObject("UICamera").AddComponent<Camera>();
 		RectTransform canvas = ScreenCanvas("Canvas");
@@ -45,9 +56,54 @@ public static class Scene
 		previewController.previewGunRoot.gameObject.AddComponent<PreviewRotate>().speed = new Vector3(0, 1, 0);
 
 		BuildGate(top);
-		Player.EndScene();
-		// The first frame: the scripts start (the main screen opens) before any input.
-		Player.Frame();
+	}
+
+	/// <summary>
+	/// The rigs' test scene, played with the keyboard and mouse: a body that RunTest walks and
+	/// turns, its camera holding a BaseGunTest rifle, an enemy ahead with one hit zone and its
+	/// blood ring; "Scripts" (sounds, the crosshair and scope on the HUD) and "CSGame" (the level
+	/// guide a kill advances), as the enemy's death calls them.
+	/// </summary>
+	static void BuildRig()
+	{
+		GameObject scripts = new GameObject("Scripts");
+		scripts.AddComponent<SoundControl>();
+		GameObject csGame = new GameObject("CSGame");
+		RectTransform hud = ScreenCanvas("HUD");
+		hud.SetParent(Child(csGame.transform, "CSGameRoot").transform, true);
+		GameUIManager ui = csGame.AddComponent<GameUIManager>();
+		ui.GameUICanvas = hud;
+		Hud(scripts.AddComponent<ToolController>(), ui, hud);
+		Fill(ui);
+
+		GameObject body = new GameObject("Player");
+		RunTest run = body.AddComponent<RunTest>();
+		run.characterController = body.AddComponent<CharacterController>();
+		run.speed = 6;
+		GameObject camGo = Child(body.transform, "Camera");
+		camGo.tag = "MainCamera";
+		camGo.AddComponent<Camera>();
+		camGo.transform.localPosition = new Vector3(0, 1.5f, 0);
+		GameObject gunGo = Child(camGo.transform, "Rifle", false);
+		BaseGunTest gun = gunGo.AddComponent<BaseGunTest>();
+		gun.gunType = GunType2.AutoRifle;
+		gun.bulletNum = 5;
+		gun.fireRate = 600;
+		// The view is the body's, turned by RunTest: the gun's aim follows no drag, it only kicks the gun.
+		gun.gunAim = gunGo.AddComponent<GunAim>();
+		gun.gunAim.head = gunGo.transform;
+		gun.gunAim.horSesitive = gun.gunAim.verSesitive = 0;
+		gunGo.SetActive(true);
+
+		GameObject enemyGo = new GameObject("Enemy");
+		enemyGo.SetActive(false);
+		enemyGo.transform.position = new Vector3(0, 0, 10);
+		Enemy enemy = enemyGo.AddComponent<Enemy>();
+		enemy.enemyController = enemyGo.AddComponent<EnemyController>();
+		enemy.HP = 1f;
+		enemy.bloodPerfab = Resources.Load<GameObject>("Blood").GetComponent<Blood>();
+		Prefabs.HitZone(enemyGo, enemy, "Body", 1.5f, 0.45f, false);
+		enemyGo.SetActive(true);
 	}
 
 	/// <summary>The player quits: Unity tells every active script, then the program ends.</summary>
@@ -166,6 +222,17 @@ public static class Scene
 
 		tools.playerCam = cam;
 		tools.playerAnim = player;
+		Hud(tools, ui, hud);
+		Fill(ui, hud);
+
+		GameLevelController level = csGame.AddComponent<GameLevelController>();
+		level.CSGameRoot = root;
+		level.playerControl = player;
+	}
+
+	/// <summary>ToolController's part of the HUD: crosshair, scope, blood rings, kill notices, hurt flashes, clip.</summary>
+	static void Hud(ToolController tools, GameUIManager ui, RectTransform hud)
+	{
 		tools.killFog = Prefabs.KillFog;
 		GameObject front = Child(hud, "frontSightObj");
 		tools.frontSightObj = front;
@@ -195,11 +262,6 @@ public static class Scene
 		tools.clipBullets = Enumerable.Range(0, 6).Select(i => Child<Image>(tools.bulletClipObj.transform, "clipBullet" + i, false).GetComponent<RectTransform>()).ToArray();
 		tools.bulletUIObj = Child(hud, "bulletUIObj", false);
 		tools.bulletUIImg = Child<Image>(tools.bulletUIObj.transform, "bulletUIImg");
-		Fill(ui, hud);
-
-		GameLevelController level = csGame.AddComponent<GameLevelController>();
-		level.CSGameRoot = root;
-		level.playerControl = player;
 	}
 
 	/// <summary>The hints of a level's guide, one a kill: step 1 the hint, then "kill the rest".</summary>

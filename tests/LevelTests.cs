@@ -40,9 +40,9 @@ public class LevelTests
 				"click Canvas/ResultPanel/freeBtn", "wait 1");
 
 			Assert.NotNull(Session.Line(output, "Canvas/GameStrongPanel/closeBtn"));
-			Assert.Contains("  Player at (0, 0, 4)\n", output);
-			Assert.Contains("  Enemy(Clone) at (0, 0, 15)\n", output);
-			Assert.Contains("  Enemy(Clone)#2 at (-3, 0, 16)\n", output);
+			Assert.Contains("  Player at (0, 0, 4) rotation (0, 0, 0)\n", output);
+			Assert.Contains("  Enemy(Clone) at (0, 0, 15) rotation (0, 180, 0)\n", output);
+			Assert.Contains("  Enemy(Clone)#2 at (-3, 0, 16) rotation (0, 160, 0)\n", output);
 			Assert.Contains("hint \"拖动屏幕瞄准敌人，按住开火\"", output);
 			Assert.Contains("GunBulletTxt \"12/12\"", output);
 			Assert.Contains("playerHpTxt \"90/100\"", output);
@@ -180,9 +180,9 @@ public class LevelTests
 				"drag Canvas/MainPanel/slotPanel/slot1 Canvas/MainPanel/slotPanel/slot2", "wait 1", "look Preview");
 			string[] looks = Blocks(output);
 
-			Assert.Contains("  previewGunRoot at (0, 0, 0)\n    M1911(Clone) at (0, 0, 0)\n      firePos at ", looks[0]);
+			Assert.Matches("  previewGunRoot at \\(0, 0, 0\\) rotation .*\n    M1911\\(Clone\\) at \\(0, 0, 0\\) rotation .*\n      firePos at ", looks[0]);
 			Assert.DoesNotContain(looks[1].Substring(looks[1].IndexOf(" at ")), looks[0]);
-			Assert.Contains("    Glock17(Clone) at (0, 0, 0)\n", looks[2]);
+			Assert.Contains("    Glock17(Clone) at (0, 0, 0) rotation ", looks[2]);
 			Assert.DoesNotContain("M1911", looks[2]);
 			Assert.Equal("2", game["UsingGun"]);
 			Assert.Equal("4", game["GunLocked2"]);

@@ -286,98 +286,23 @@ public class SdkTests : IDisposable
 	}
 
 	[Fact]
-	public void RunRigWalksOnWasdLooksByDragAndKicksTheViewOnSpace()
+	public void TheRigWalksOnWasdTurnsByDragKicksOnSpaceAndItsGunKillsTheEnemyAcrossAClipRefill()
 	{
-		GameObject body = new GameObject("RunRig");
-		RunTest rig = body.AddComponent<RunTest>();
-		rig.characterController = body.AddComponent<CharacterController>();
-		rig.speed = 6;
-		try
+		using (var game = new Session(scene: "rig"))
 		{
-			foreach (var (key, seconds) in new[] { (KeyCode.W, 1f), (KeyCode.D, 0.5f), (KeyCode.S, 0.5f) })
-			{
-				Input.SetKey(key, true);
-				Player.Run(seconds);
-				Input.SetKey(key, false);
-			}
-			Near(new Vector3(3, 0, 3), body.transform.position);
+			string ring = "look CSGame/CSGameRoot/HUD/bloodTrans";
+			string output = game.Run("wait 1", ring, "wait 1.2", ring, "wait 1", "look CSGame/CSGameRoot/HUD",
+				"key W down", "wait 1", "key W up", "look Player",
+				"press", "move 90 0", "release", "key D down", "wait 0.5", "key D up", "look Player",
+				"key Space down", "key Space up", "wait 0.3", "look Player");
+			string[] looks = System.Text.RegularExpressions.Regex.Split(output, "(?m)^(?=\\S)").Where(s => s != "").ToArray();
 
-			foreach (var (x, y) in new[] { (500, 500), (590, 500), (680, 500) })
-			{
-				Input.SetPointer(true, new Vector3(x, y, 0));
-				Player.Frame();
-			}
-			Input.SetPointer(false, new Vector3(680, 500, 0));
-			Input.SetKey(KeyCode.A, true);
-			Player.Run(0.5f);
-			Input.SetKey(KeyCode.A, false);
-			Near(new Vector3(0, 90, 0), body.transform.eulerAngles);
-			Near(new Vector3(3, 0, 6), body.transform.position);
-
-			Input.SetPointer(true, new Vector3(100, 100, 0));
-			Player.Frame();
-			Input.SetPointer(true, new Vector3(100, 40, 0));
-			Player.Frame();
-			Input.SetPointer(false, new Vector3(100, 40, 0));
-			Input.SetKey(KeyCode.Space, true);
-			Player.Frame();
-			Input.SetKey(KeyCode.Space, false);
-			Player.Run(0.3f);
-			Near(new Vector3(28.5f, 90, 0), body.transform.eulerAngles);
-		}
-		finally
-		{
-			UnityEngine.Object.DestroyImmediate(body);
-		}
-	}
-
-	[Fact]
-	public void GunRigFiresOnlyAtEnemiesForATenthAndRefillsAfterTwoSeconds()
-	{
-		Scripts();
-		GameObject view = new GameObject("RigCamera");
-		view.tag = "MainCamera";
-		view.AddComponent<Camera>();
-		view.transform.position = new Vector3(0, 1.5f, 0);
-		GameObject gunGo = new GameObject("RigGun");
-		gunGo.SetActive(false);
-		BaseGunTest gun = gunGo.AddComponent<BaseGunTest>();
-		gun.gunType = GunType2.AutoRifle;
-		gun.bulletNum = 3;
-		gun.fireRate = 600;
-		gun.gunAim = gunGo.AddComponent<GunAim>();
-		gun.gunAim.head = view.transform;
-		GameObject enemyGo = new GameObject("RigEnemy");
-		enemyGo.SetActive(false);
-		Enemy enemy = enemyGo.AddComponent<Enemy>();
-		enemy.HP = 10;
-		GameObject zone = new GameObject("Body");
-		zone.transform.SetParent(enemyGo.transform, false);
-		zone.transform.position = new Vector3(0, 1.5f, 10);
-		zone.tag = "Enemy";
-		zone.AddComponent<SphereCollider>().radius = 0.45f;
-		zone.AddComponent<ColliderPoint>().enemy = enemy;
-		try
-		{
-			enemyGo.SetActive(true);
-			gunGo.SetActive(true);
-			Player.Run(0.5f);
-			Assert.Equal(9.7f, enemy.HP, 3);
-			Assert.Equal(0, gun.curBulletNum);
-			Assert.Equal(Color.red, ToolController.Instance.frontImgs[0].color);
-			Player.Run(1.4f);
-			Assert.Equal(9.7f, enemy.HP, 3);
-			view.transform.eulerAngles = new Vector3(0, 90, 0);
-			Player.Run(0.5f);
-			Assert.Equal(3, gun.curBulletNum);
-			Assert.Equal(9.7f, enemy.HP, 3);
-			Assert.Equal(Color.green, ToolController.Instance.frontImgs[0].color);
-		}
-		finally
-		{
-			UnityEngine.Object.DestroyImmediate(view);
-			UnityEngine.Object.DestroyImmediate(gunGo);
-			UnityEngine.Object.DestroyImmediate(enemyGo);
+			Assert.Contains("bloodImg fill=0.50", looks[0]);
+			Assert.Contains("Blood(Clone) (invisible)", looks[1]);
+			Assert.Contains("killNormal \"击杀\"", looks[2]);
+			Assert.StartsWith("Player at (0, 0, 6) rotation (0, 0, 0)\n", looks[3]);
+			Assert.StartsWith("Player at (2.12, 0, 3.88) rotation (0, 45, 0)\n", looks[4]);
+			Assert.StartsWith("Player at (2.12, 0, 3.88) rotation (358.5, 45, 0)\n", looks[5]);
 		}
 	}
 }

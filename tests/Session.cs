@@ -14,9 +14,12 @@ public sealed class Session : IDisposable
 {
 	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 
-	/// <summary>A new player, or one whose save already holds these keys (consent given).</summary>
-	public Session(Dictionary<string, object> save = null)
+	readonly string scene;
+
+	/// <summary>A new player, or one whose save already holds these keys (consent given); scene "rig" starts the rigs' test scene.</summary>
+	public Session(Dictionary<string, object> save = null, string scene = null)
 	{
+		this.scene = scene;
 		if (save != null)
 		{
 			var prefs = new Dictionary<string, object>(save);
@@ -29,7 +32,7 @@ public sealed class Session : IDisposable
 	/// <summary>Runs one start of the game with these commands, then quit; returns standard output.</summary>
 	public string Run(params string[] commands)
 	{
-		var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+		var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + scene)
 		{
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,

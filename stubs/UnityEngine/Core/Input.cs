@@ -1,5 +1,6 @@
 // Stand-in for Unity's Input: mouse button 0 mirrored by touch 0, keys. The host sets the pointer and keys
-// (SetPointer, SetKey); edges (Down/Up) are seen during the first frame after a change.
+// (SetPointer, SetKey); edges (Down/Up) are seen during the first frame after a change, a key's even when
+// it went up again before that frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,12 +17,12 @@ namespace UnityEngine
 	{
 		static bool down, wasDown, downEdge, upEdge;
 		static Vector3 pos, lastPos, delta;
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>(), keyEdges = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), keyEdges = new HashSet<KeyCode>();
 
 		/// <summary>Host side: the pointer (mouse button 0 / touch 0) is down or up at a screen position.</summary>
 		public static void SetPointer(bool isDown, Vector3 position) { down = isDown; pos = position; }
 		/// <summary>Host side: a key is held or released.</summary>
-		public static void SetKey(KeyCode key, bool isDown) { if (isDown) keys.Add(key); else keys.Remove(key); }
+		public static void SetKey(KeyCode key, bool isDown) { if (!isDown) keys.Remove(key); else if (keys.Add(key)) pressed.Add(key); }
 
 		internal static void BeginFrame()
 		{
@@ -29,12 +30,12 @@ namespace UnityEngine
 			upEdge = !down && wasDown;
 			delta = wasDown && down ? pos - lastPos : Vector3.zero;
 			keyEdges.Clear();
-			foreach (var k in keys) if (!lastKeys.Contains(k)) keyEdges.Add(k);
+			keyEdges.UnionWith(pressed);
+			pressed.Clear();
 		}
 		internal static void EndFrame()
 		{
 			wasDown = down; lastPos = pos;
-			lastKeys.Clear(); lastKeys.UnionWith(keys);
 		}
 
 		public static Vector3 mousePosition => pos;
