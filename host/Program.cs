@@ -1,8 +1,9 @@
 using System;
 
 /// <summary>
-/// The start: builds the scene (with "rig", the rigs' test scene), then reads typed commands from standard input until quit or the
-/// end of the input. What look prints goes to standard output; the game's log to standard error.
+/// The start: builds the scene (with "rig", the rigs' test scene), then reads typed commands from
+/// standard input until quit or the end of the input. What look prints goes to standard output;
+/// the game's log to standard error.
 /// </summary>
 public static class Program
 {
