@@ -94,7 +94,7 @@ namespace VELMENEX.SDK.redsystem
 
                     // Higher promoValue adds less per showing, so that entry comes up more often;
                     // a value of 4 adds 0.25, and non-numeric text throws.
-                    showDic[key] += 1f/ float.Parse(item.promoValue);
+                    showDic[key] += 1f/ float.Parse(item.promoValue, System.Globalization.CultureInfo.InvariantCulture);
 
                     break;
                 }
