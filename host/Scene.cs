@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,10 +18,6 @@ public static class Scene
 	/// <param name="rig">The rigs' test scene (BuildRig) in place of the game's.</param>
 	public static void Build(bool rig = false)
 	{
-		// The data holds numbers such as "2.5e+12" and "12%": read them the same way everywhere.
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-
 		Player.BeginScene();
 		Prefabs.Register();
 		if (rig)

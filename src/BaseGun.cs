@@ -140,6 +140,8 @@ public class BaseGun : MonoBehaviour
             ToolController.Instance.FrontColor(Color.green);
             isRayEnemy = false;
             notFire = true;
+            // Nothing hit: aim at the ray's far end, not at the world origin.
+            fireHit.point = fireRay.origin + fireRay.direction * 1000;
         }
 
         // 同时触发检测子弹数目是不是 比0 大 是不是在换弹夹
@@ -540,7 +542,7 @@ public class BaseGun : MonoBehaviour
         }
         else
         {
-            return transform.forward*-0.5f ;
+            return transform.position + transform.forward*-0.5f ;
         }
        
     }

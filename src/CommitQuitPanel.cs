@@ -29,6 +29,7 @@ public class CommitQuitPanel : BasePanel
     public override void OnEnter()
     {
         this.gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = this.gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

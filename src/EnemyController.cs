@@ -242,6 +242,7 @@ public class EnemyController : MonoBehaviour
     public void OnKilledimmediately()
     {
         TimerManager.Destroy("RepeatShoot" + GetInstanceID());
+        TimerManager.Destroy("waitReachGround" + GetInstanceID());
         transform.DOKill();
         sequence.Kill();
         Destroy(gameObject);

@@ -35,6 +35,7 @@ public class GameStrongPanel : BasePanel
     public override void OnEnter()
     {
         this.gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = this.gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

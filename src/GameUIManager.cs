@@ -221,7 +221,7 @@ public class GameUIManager : MonoBehaviour {
 	{
 		baseGun.gunAim.horSesitive = baseGun.gunAim.verSesitive = gunSlider.value;
 
-		gunSliderTxt.text = gunSlider.value.ToString ("f1");
+		gunSliderTxt.text = (gunSlider.value-0.1f).ToString ("f1");
 
 		PlayerPrefs.SetFloat ("GunSesitive", gunSlider.value);
 	}

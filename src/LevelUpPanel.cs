@@ -87,6 +87,7 @@ public class LevelUpPanel : BasePanel
         SoundControl.Instance.PlaySoundUI("level_up", 1f);
 
         this.gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = this.gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

@@ -92,6 +92,7 @@ public class LotteryPanel : BasePanel
     public override void OnEnter()
     {
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();
@@ -195,6 +196,7 @@ public class LotteryPanel : BasePanel
     public void DescOnEnter()
     {
         descPanel.SetActive(true);
+        DescpanelRoot.DOKill();
         DescpanelRoot.localScale = Vector3.zero;
         DescCG = descPanel.GetOrAddComponent<CanvasGroup>();
         DescCG.DOKill();
@@ -225,12 +227,13 @@ public class LotteryPanel : BasePanel
     public void getrewardOnEnter()
     {
         getrewardPanel.SetActive(true);
-        DescpanelRoot.localScale = Vector3.zero;
+        getrewardpanelRoot.DOKill();
+        getrewardpanelRoot.localScale = Vector3.zero;
         getrewardCG = getrewardPanel.GetOrAddComponent<CanvasGroup>();
         getrewardCG.DOKill();
         getrewardCG.alpha = 0;
         getrewardCG.DOFade(1f, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
-        DescpanelRoot.DOScale(Vector3.one, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
+        getrewardpanelRoot.DOScale(Vector3.one, 0.2f).SetUpdate(true).SetEase(Ease.OutBack);
         getrewardClosing = false;
         
         for (int i = 0; i < rewards.Length; i++)
@@ -252,7 +255,7 @@ public class LotteryPanel : BasePanel
         getrewardClosing = true;
         getrewardCG.DOKill();
         getrewardCG.DOFade(0, 0.2f).SetUpdate(true).SetEase(Ease.InQuint);
-        DescpanelRoot.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InQuint).OnComplete(() =>
+        getrewardpanelRoot.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InQuint).OnComplete(() =>
         {
             getrewardPanel.SetActive(false);
             getrewardClosing = false;

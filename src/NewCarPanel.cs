@@ -133,6 +133,7 @@ public class NewCarPanel : BasePanel
 
         SoundControl.Instance.PlaySoundUI("level_up", 1f);
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

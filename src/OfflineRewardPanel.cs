@@ -37,6 +37,7 @@ public class OfflineRewardPanel : BasePanel
     public override void OnEnter()
     {
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

@@ -72,7 +72,7 @@ public class PlayerControl : MonoBehaviour
     {
         // bloodPercent is a fraction of a full bar, because Init sets HP to 1.
         HP -= bloodPercent;
-        if (HP < 0)
+        if (HP <= 0)
         {
             HP = 0;
             if (alive)
@@ -90,6 +90,7 @@ public class PlayerControl : MonoBehaviour
                 // Cleared only after the death handling, so a later hit at zero HP skips the death
                 // sound and the result timer.
                 alive = false;
+                return;
             }
         }
         else
@@ -258,10 +259,10 @@ public class PlayerControl : MonoBehaviour
                     mySequence.Play().OnComplete(delegate () {
                     if (!curentPointGroup.isLoop)
                         {
-                            CheckNextGroup();
-                            // Idle is set after advancing, so the animation can override a run
-                            // started by the next group's first point.
+                            // Idle is set before advancing, so a run started by the next group's
+                            // first point is kept.
                             PlayerStay();
+                            CheckNextGroup();
                         }
                     });
                 }

@@ -44,6 +44,7 @@ public class ResultPanel : BasePanel
             UIManager.Instance.GetPanel(PanelType.CommitQuitPanel).OnExit();
         }
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

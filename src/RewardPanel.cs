@@ -34,6 +34,7 @@ public class RewardPanel : BasePanel
     public override void OnEnter()
     {
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

@@ -118,6 +118,7 @@ public class SelectCarPanel : BasePanel
             if(currentCarIndex != lastCarIndex)
                 UpdateRader();
             lastCarIndex = currentCarIndex;
+            content.DOAnchorPosX(-540, 0.2f);
             UpdateCarInfo();
             return;
         }

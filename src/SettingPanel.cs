@@ -69,6 +69,8 @@ public class SettingPanel : BasePanel
         SyncMusicBtnState();
         SyncZDBtnState();
 
+        panelRoot.DOKill();
+
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

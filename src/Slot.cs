@@ -30,6 +30,8 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
     public Transform boxStart;
     public Transform boxEnd;
     private bool isCombining = false;
+    // Merges still pending on any slot; the start button comes back when the last one ends.
+    private static int combiningCount = 0;
 
     //锁
     public Image lockImage;
@@ -99,7 +101,9 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
     //打开人物宝箱
     public void ClickBox()
     {
-        // Cancels the auto-open timer so a manual click does not open the box twice.
+        // Cancels the auto-open timer, and the entry tween that would register it, so a manual
+        // click does not open the box twice.
+        Box.transform.DOKill();
         TimerManager.Destroy("DelayOpen" + gameObject.GetInstanceID());
         Box.gameObject.SetActive(false);
         CarItem carItem = null;
@@ -237,6 +241,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                     // delayed upgrade finishes. The start button stays disabled for the same
                     // window.
                     isCombining = true;
+                    combiningCount++;
                     ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).startBtn.interactable = false;
                     SlotPanel.Instance.PlaySpriteAnim(this.carItemUI.transform.position, this.carItemUI.item);
                     GameController.EventDispatcher.DispatchEvent<int>("event_getexp", carItemUI.item.Merge_Exp);
@@ -271,7 +276,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                             PlayerPrefs.SetInt("GunLocked" + GameData.Instance.maxCarLevel, GameData.Instance.currentLevelID);
                         }
                         GameData.Instance.SaveData();
-                        ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).startBtn.interactable = true;
+                        ((MainPanel)UIManager.Instance.GetPanel(PanelType.MainPanel)).startBtn.interactable = --combiningCount == 0;
                         isCombining = false;
                     });
                     if (GameController.Instance.isGuide == 0)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
@@ -156,25 +157,25 @@ public class SlotManager : MonoBehaviour
             {
                 string[] sp2 = { "e+" };
                 string[] BigNumStr = line[26].Split(sp2, System.StringSplitOptions.RemoveEmptyEntries);
-                cost = decimal.Parse(BigNumStr[0]) * (decimal)System.Math.Pow(10, int.Parse(BigNumStr[1]));
+                cost = decimal.Parse(BigNumStr[0], CultureInfo.InvariantCulture) * (decimal)System.Math.Pow(10, int.Parse(BigNumStr[1]));
             }
             else
             {
-                cost = decimal.Parse(line[26]);
+                cost = decimal.Parse(line[26], CultureInfo.InvariantCulture);
             }
             if (line[19].Contains("e+"))
             {
                 string[] sp2 = { "e+" };
                 string[] BigNumStr = line[19].Split(sp2, System.StringSplitOptions.RemoveEmptyEntries);
-                sell = decimal.Parse(BigNumStr[0]) * (decimal)System.Math.Pow(10, int.Parse(BigNumStr[1]));
+                sell = decimal.Parse(BigNumStr[0], CultureInfo.InvariantCulture) * (decimal)System.Math.Pow(10, int.Parse(BigNumStr[1]));
             }
             else
             {
-                sell = decimal.Parse(line[19]);
+                sell = decimal.Parse(line[19], CultureInfo.InvariantCulture);
             }
             // Column 36 is passed both as a string and as an int.
-            item = new CarItem(int.Parse(line[0]), line[1], float.Parse(line[28]), sell, cost, float.Parse(line[20]), line[36], "",
-                decimal.Parse(line[15]), int.Parse(line[36]),line[35], int.Parse(line[24]), int.Parse(line[17]),line[9], int.Parse(line[21]), int.Parse(line[22]));
+            item = new CarItem(int.Parse(line[0]), line[1], float.Parse(line[28], CultureInfo.InvariantCulture), sell, cost, float.Parse(line[20], CultureInfo.InvariantCulture), line[36], "",
+                decimal.Parse(line[15], CultureInfo.InvariantCulture), int.Parse(line[36]),line[35], int.Parse(line[24]), int.Parse(line[17]),line[9], int.Parse(line[21]), int.Parse(line[22]));
 
             carItemList.Add(item);
         }

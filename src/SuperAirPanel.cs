@@ -34,6 +34,7 @@ public class SuperAirPanel : BasePanel
     {
         SoundControl.Instance.PlaySoundUI("level_up");
         gameObject.SetActive(true);
+        panelRoot.DOKill();
         panelRoot.localScale = Vector3.zero;
         CG = gameObject.GetOrAddComponent<CanvasGroup>();
         CG.DOKill();

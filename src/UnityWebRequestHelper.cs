@@ -54,6 +54,7 @@ public class UnityWebRequestHelper : MonoBehaviour
 
         // The callback also runs on failure, so callers must check request.error themselves.
         action?.Invoke(request);
+        request.Dispose();
     }
 
     public static void Get(string url, Action<UnityWebRequest> action)

@@ -30,17 +30,19 @@ public class nativeTest : MonoBehaviour
             data.OnShow();
             title.text = data.title;
             desc.text = data.desc;
-            // Sprites arrive through callbacks, possibly after a newer ad has replaced this one.
+            // Sprites arrive through callbacks, possibly after a newer ad has replaced this one;
+            // those of a replaced ad are dropped.
+            VELMENEX.SDK.oppo.mobad.NativeData shown = data;
             FileCache.Get(data.iconUrl, (Sprite sp) =>
             {
-                icon.sprite = sp;  ;
+                if (shown == data) icon.sprite = sp;  ;
             });
             FileCache.Get(data.imgUrl, (Sprite sp) =>{
-                image.sprite = sp; ;
+                if (shown == data) image.sprite = sp; ;
             });
             FileCache.Get(data.logoUrl, (Sprite sp) =>
             {
-                logo.sprite = sp;
+                if (shown == data) logo.sprite = sp;
             });
         }
     }

@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.Networking;
 using VELMENEX;
 using Xunit;
 
@@ -161,23 +160,24 @@ public class SdkTests : IDisposable
 		});
 		try
 		{
-			UnityWebRequest ok = null, missing = null;
+			// A request is read in its callback: it is disposed of once the callback returns.
+			string okText = null, okError = "", missingError = null;
 			bool emptyCalled = false;
 			Sprite first = null, again = null;
 			int failed = 0;
-			UnityWebRequestHelper.Get(url + "hello", r => ok = r);
-			UnityWebRequestHelper.Get(url + "missing", r => missing = r);
+			UnityWebRequestHelper.Get(url + "hello", r => { okText = r.downloadHandler.text; okError = r.error; });
+			UnityWebRequestHelper.Get(url + "missing", r => missingError = r.error);
 			UnityWebRequestHelper.Get("", r => emptyCalled = true);
 			FileCache.Get(url + "pic.png", s => first = s);
 			FileCache.Get(url + "missing", s => failed += s == null ? 1 : 100);
-			Pump(() => ok != null && missing != null && first != null && failed == 1);
+			Pump(() => okText != null && missingError != null && first != null && failed == 1);
 			FileCache.Get(url + "pic.png", s => again = s);
 			FileCache.Get(url + "missing", s => failed += s == null ? 1 : 100);
 			Pump(() => failed == 2);
 
-			Assert.Equal("hello /hello", ok.downloadHandler.text);
-			Assert.Null(ok.error);
-			Assert.Contains("404", missing.error);
+			Assert.Equal("hello /hello", okText);
+			Assert.Null(okError);
+			Assert.Contains("404", missingError);
 			Assert.False(emptyCalled);
 			Assert.NotNull(first);
 			Assert.Same(first, again);

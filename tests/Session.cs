@@ -16,6 +16,9 @@ public sealed class Session : IDisposable
 
 	readonly string scene;
 
+	/// <summary>The player's locale (LC_ALL); "C" is the invariant one.</summary>
+	public string Locale { get; set; } = "C";
+
 	/// <summary>A new player, or one whose save already holds these keys (consent given); scene "rig" starts the rigs' test scene.</summary>
 	public Session(Dictionary<string, object> save = null, string scene = null)
 	{
@@ -40,6 +43,7 @@ public sealed class Session : IDisposable
 			UseShellExecute = false,
 		};
 		info.Environment["PLAYERPREFS_FILE"] = prefsFile;
+		info.Environment["LC_ALL"] = Locale;
 		using (Process p = Process.Start(info))
 		{
 			var error = p.StandardError.ReadToEndAsync();

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient();
 
@@ -73,6 +73,13 @@ namespace UnityEngine.Networking
 				failure = e.Message;
 				return null;
 			}
+		}
+
+		// Lets go of the downloaded bytes; there is no native memory behind this request.
+		public void Dispose()
+		{
+			task = null;
+			downloadHandler = null;
 		}
 	}
 
