@@ -124,9 +124,9 @@ public class SelectCarPanel : BasePanel
         }
         itemList[currentCarIndex].transform.localScale = Vector3.one;
         // Inverts the layout formula and rounds to nearest: x = -1100 gives 1.6, so index 2.
-        float num = -(content.anchoredPosition.x + 540) / 350f;
-        float tempnum = Mathf.Floor(num);
-        if(num - tempnum >= 0.5f) {
+        float exactIndex = -(content.anchoredPosition.x + 540) / 350f;
+        float tempnum = Mathf.Floor(exactIndex);
+        if(exactIndex - tempnum >= 0.5f) {
             currentCarIndex = (int)tempnum + 1;
         }
         else {

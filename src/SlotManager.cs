@@ -47,7 +47,7 @@ public class SlotManager : MonoBehaviour
     {
         // The floating copy follows the pointer only while auto-merge is paused, which is what the
         // slot code sets during a manual touch.
-        if (isPickedItem&&GameController.isAutoCopmosePause)
+        if (isPickedItem&&GameController.isAutoComposePause)
         {
             Vector2 localPos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(canvaRecttrans,
@@ -131,24 +131,24 @@ public class SlotManager : MonoBehaviour
     private void ParseItemTxt()
     {
         carItemList = new List<CarItem>();
-        var heroDataAsset = Resources.Load<CheDataAsset>("CheDataAsset");
-        string[] carDates = heroDataAsset.carData;
-        List<string> s1 = new List<string>();
+        var carDataAsset = Resources.Load<CheDataAsset>("CheDataAsset");
+        string[] carDates = carDataAsset.carData;
+        List<string> dataRows = new List<string>();
         // Row 0 is a header and is skipped.
         for(int i=0;i< carDates.Length; i++)
         {
             if (i != 0)
-                s1.Add(carDates[i]);
+                dataRows.Add(carDates[i]);
         }
-        string[] tt = s1.ToArray();
+        string[] lines = dataRows.ToArray();
         CarItem item = null;
-        for (int i = 0; i < tt.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            tt[i] = tt[i].Trim();
+            lines[i] = lines[i].Trim();
             // Tabs become spaces and empty entries are dropped, so runs of whitespace count as one
             // separator.
-            tt[i] = tt[i].Replace("\t", " ");
-            string[] line = tt[i].Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+            lines[i] = lines[i].Replace("\t", " ");
+            string[] line = lines[i].Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
             decimal cost = 0;
             decimal sell = 0;
             // Cost (column 26) and sell (column 19) may use "XeY" notation. It is rebuilt as X *
@@ -186,23 +186,23 @@ public class SlotManager : MonoBehaviour
     {
         levelDataList = new List<LevelData>();
 
-        var heroDataAsset = Resources.Load<LevelDataAsset>("LevelDataAsset");
-        string[] carDates = heroDataAsset.levelData;
-        List<string> s1 = new List<string>();
-        for (int i = 0; i < carDates.Length; i++)
+        var levelDataAsset = Resources.Load<LevelDataAsset>("LevelDataAsset");
+        string[] levelRows = levelDataAsset.levelData;
+        List<string> dataRows = new List<string>();
+        for (int i = 0; i < levelRows.Length; i++)
         {
             if (i != 0)
-                s1.Add(carDates[i]);
+                dataRows.Add(levelRows[i]);
         }
-        string[] tt = s1.ToArray();
+        string[] lines = dataRows.ToArray();
         LevelData item = null;
-        Debug.Log(carDates.Length);
-        Debug.Log(s1.Count);
-        for (int i = 0; i < tt.Length; i++)
+        Debug.Log(levelRows.Length);
+        Debug.Log(dataRows.Count);
+        for (int i = 0; i < lines.Length; i++)
         {
-            tt[i] = tt[i].Trim();
-            tt[i] = tt[i].Replace("\t", " ");
-            string[] line = tt[i].Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+            lines[i] = lines[i].Trim();
+            lines[i] = lines[i].Replace("\t", " ");
+            string[] line = lines[i].Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
 
             item = new LevelData(int.Parse(line[0]), int.Parse(line[1]), int.Parse(line[2]), decimal.Parse(line[3]),int.Parse(line[4]));
 

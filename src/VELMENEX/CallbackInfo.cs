@@ -51,12 +51,12 @@ namespace VELMENEX
             {
                 // Each handler runs in its own try block, so one throwing handler is logged
                 // without stopping the rest.
-                Delegate[] darry = actions.GetInvocationList();
-                for (int i = 0; i < darry.Length; i++)
+                Delegate[] delegates = actions.GetInvocationList();
+                for (int i = 0; i < delegates.Length; i++)
                 {
                     try
                     {
-                        (darry[i] as Action)();
+                        (delegates[i] as Action)();
                     }
                     catch (Exception e)
                     {
@@ -87,12 +87,12 @@ namespace VELMENEX
             Action<T1> actions = Get<T1>(key);
             if (actions != null)
             {
-                Delegate[] darry = actions.GetInvocationList();
-                for (int i = 0; i < darry.Length; i++)
+                Delegate[] delegates = actions.GetInvocationList();
+                for (int i = 0; i < delegates.Length; i++)
                 {
                     try
                     {
-                        (darry[i] as Action<T1>)(t1);
+                        (delegates[i] as Action<T1>)(t1);
                     }
                     catch (Exception e)
                     {
@@ -123,12 +123,12 @@ namespace VELMENEX
             Action<T1, T2> actions = Get<T1, T2>(key);
             if (actions != null)
             {
-                Delegate[] darry = actions.GetInvocationList();
-                for (int i = 0; i < darry.Length; i++)
+                Delegate[] delegates = actions.GetInvocationList();
+                for (int i = 0; i < delegates.Length; i++)
                 {
                     try
                     {
-                        (darry[i] as Action<T1, T2>)(t1, t2);
+                        (delegates[i] as Action<T1, T2>)(t1, t2);
                     }
                     catch (Exception e)
                     {
@@ -159,12 +159,12 @@ namespace VELMENEX
             Action<T1, T2, T3> actions = Get<T1, T2, T3>(key);
             if (actions != null)
             {
-                Delegate[] darry = actions.GetInvocationList();
-                for (int i = 0; i < darry.Length; i++)
+                Delegate[] delegates = actions.GetInvocationList();
+                for (int i = 0; i < delegates.Length; i++)
                 {
                     try
                     {
-                        (darry[i] as Action<T1, T2, T3>)(t1, t2, t3);
+                        (delegates[i] as Action<T1, T2, T3>)(t1, t2, t3);
                     }
                     catch (Exception e)
                     {
@@ -195,12 +195,12 @@ namespace VELMENEX
             Action<T1, T2, T3, T4> actions = Get<T1, T2, T3, T4>(key);
             if (actions != null)
             {
-                Delegate[] darry = actions.GetInvocationList();
-                for (int i = 0; i < darry.Length; i++)
+                Delegate[] delegates = actions.GetInvocationList();
+                for (int i = 0; i < delegates.Length; i++)
                 {
                     try
                     {
-                        (darry[i] as Action<T1, T2, T3, T4>)(t1, t2, t3, t4);
+                        (delegates[i] as Action<T1, T2, T3, T4>)(t1, t2, t3, t4);
                     }
                     catch (Exception e)
                     {
