@@ -48,11 +48,11 @@ public class CritPanel : BasePanel
 
     public override void OnEnter()
     {
-        GameController.isAutoCopmosePause = true;
+        GameController.isAutoComposePause = true;
         // Each open panel adds one to a shared counter; auto-merge resumes only when every pausing
         // panel has exited.
         GameController.isAutoCompPausePanelNum += 1;
-        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause);
+        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause);
         panelBg.gameObject.SetActive(true);
         panelBg.color = new Color(0, 0, 0, 0);
         panel.localScale = Vector3.zero;
@@ -88,9 +88,9 @@ public class CritPanel : BasePanel
         // Resumes only if auto-merge is switched on, so a player who turned it off stays paused.
         if (GameController.isAutoCompPausePanelNum <= 0 && GameController.isAutoCompose)
         {
-            GameController.isAutoCopmosePause = false;
+            GameController.isAutoComposePause = false;
         }
-        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause);
+        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause);
     }
 
     private void Update()

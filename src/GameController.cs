@@ -26,7 +26,7 @@ public class GameController : MonoBehaviour
 
     //自动合成开启、暂停，以及暂停它的面板数
     public static bool isAutoCompose;
-    public static bool isAutoCopmosePause;
+    public static bool isAutoComposePause;
     public static int isAutoCompPausePanelNum;
     //关卡进行中
     public static bool isGaming;
@@ -75,7 +75,7 @@ public class GameController : MonoBehaviour
         _instance = this;
         // A new scene starts with fresh flags.
         isAutoCompose = false;
-        isAutoCopmosePause = false;
+        isAutoComposePause = false;
         isAutoCompPausePanelNum = 0;
         isGaming = false;
         EventDispatcher.AddEventListener<double>("event_updatecoin", OnUpdateCoin);
@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour
         {
             isAutoCompose = true;
         }
-        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+        EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
         EventDispatcher.DispatchEvent<double>("event_updatecoin", data.coinNum);
         mainPanel.CheckShowAwardRoot();
 
@@ -148,7 +148,7 @@ public class GameController : MonoBehaviour
     private void OneSecond()
     {
         GameData data = GameData.Instance;
-        data.OutputCoin(SlotPanel.Instance.UpdateOutccputSpeed() * GetSpeedMultiple());
+        data.OutputCoin(SlotPanel.Instance.UpdateOutputSpeed() * GetSpeedMultiple());
         data.speedX2Time = Mathf.Max(0, data.speedX2Time - 1);
         data.speedX5Time = Mathf.Max(0, data.speedX5Time - 1);
         if (data.autoComposeTime > 0)
@@ -157,7 +157,7 @@ public class GameController : MonoBehaviour
             if (data.autoComposeTime <= 0)
             {
                 isAutoCompose = false;
-                isAutoCopmosePause = false;
+                isAutoComposePause = false;
             }
         }
         PlacePendingBoxes();
@@ -297,7 +297,7 @@ public class GameController : MonoBehaviour
                 multiple = row.revenue_multiple;
             }
         }
-        double reward = (double)SlotPanel.Instance.UpdateOutccputSpeed() * seconds * multiple;
+        double reward = (double)SlotPanel.Instance.UpdateOutputSpeed() * seconds * multiple;
         if (reward <= 0)
             return;
         OfflineRewardPanel panel = (OfflineRewardPanel)UIManager.Instance.GetPanel(PanelType.OfflineRewardPanel);

@@ -79,10 +79,10 @@ public class LevelUpPanel : BasePanel
 
     public override void OnEnter()
     {
-        GameController.isAutoCopmosePause = true;
+        GameController.isAutoComposePause = true;
         // Shares the pause counter with CritPanel; each OnEnter must be matched by one OnExit.
         GameController.isAutoCompPausePanelNum += 1;
-        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause);
+        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause);
 
         SoundControl.Instance.PlaySoundUI("level_up", 1f);
 
@@ -127,9 +127,9 @@ public class LevelUpPanel : BasePanel
         GameController.isAutoCompPausePanelNum -= 1;
         if (GameController.isAutoCompPausePanelNum <= 0 && GameController.isAutoCompose)
         {
-            GameController.isAutoCopmosePause = false;
+            GameController.isAutoComposePause = false;
         }
-        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause);
+        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause);
         MrAdManager.Instance.CloseBanner();
     }
 

@@ -430,7 +430,7 @@ public class LotteryPanel : BasePanel
         switch (lotteryGift)
         {
             case LotteryGift.oneDayCoin:
-                double createOneMinerInOneSec = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+                double createOneMinerInOneSec = (double)SlotPanel.Instance.UpdateOutputSpeed();
                 CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero);
                 // One day of output is the per-second rate times 86400 seconds.
                 GameData.Instance.coinNum += createOneMinerInOneSec * 24 * 60 * 60;
@@ -443,7 +443,7 @@ public class LotteryPanel : BasePanel
                 GameController.Instance.Addup5SpeedTime();
                 break;
             case LotteryGift.forHoursCoin:
-                double createOneMinerInOneSec2 = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+                double createOneMinerInOneSec2 = (double)SlotPanel.Instance.UpdateOutputSpeed();
                 CurrencyEffect.PlayEffect(CurrencyEffect.CurrencyType.coin, 100, Vector3.zero);
                 // Four hours of output is the per-second rate times 14400 seconds.
                 GameData.Instance.coinNum += createOneMinerInOneSec2 * 4 * 60 * 60;

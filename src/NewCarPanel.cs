@@ -127,9 +127,9 @@ public class NewCarPanel : BasePanel
     /// </summary>
     public override void OnEnter()
     {
-        GameController.isAutoCopmosePause = true;
+        GameController.isAutoComposePause = true;
         GameController.isAutoCompPausePanelNum++;
-        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause.ToString());
+        Debug.Log("1-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause.ToString());
 
         SoundControl.Instance.PlaySoundUI("level_up", 1f);
         gameObject.SetActive(true);
@@ -184,9 +184,9 @@ public class NewCarPanel : BasePanel
         // switched on.
         if (GameController.isAutoCompPausePanelNum <= 0 && GameController.isAutoCompose)
         {
-            GameController.isAutoCopmosePause = false;
+            GameController.isAutoComposePause = false;
         }
-        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoCopmosePause.ToString());
+        Debug.Log("2-------数目：" + GameController.isAutoCompPausePanelNum + "[-----状态]：" + GameController.isAutoComposePause.ToString());
         MrAdManager.Instance.CloseBanner();
     }
 

@@ -67,7 +67,7 @@ public class RewardPanel : BasePanel
     //当前金币每秒生产量*30min
     string GetRewardHalfHour()
     {
-        double temp = (double)SlotPanel.Instance.UpdateOutccputSpeed();
+        double temp = (double)SlotPanel.Instance.UpdateOutputSpeed();
         // 1800 seconds is 30 minutes; for example, 5 coins per second gives 9000.
         reward1 = (decimal)(temp * 1800);
         return reward1.FormatNum() ;

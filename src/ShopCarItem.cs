@@ -94,7 +94,7 @@ public class ShopCarItem : MonoBehaviour
         slot.CreateCarItem(carItem);
         SoundControl.Instance.PlaySoundUI("BuyCar");
         GameController.EventDispatcher.DispatchEvent<double>("event_updatecoin", GameData.Instance.coinNum);
-        GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+        GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
         GameData.Instance.SaveData();
     }
 }

@@ -226,7 +226,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                     Destroy(SlotManager.Instance.pickSlot.carItemUI.gameObject);
                     SlotManager.Instance.pickSlot.carItemUI = null;
                     SlotPanel.Instance.PlayTrashPs();
-                    GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                    GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
                     SoundControl.Instance.PlaySoundUI("BuyCar");
 
                 }
@@ -259,7 +259,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                         // Runs 0.4s after the drop so the merge animation plays first. The upgrade
                         // step is rolled here, so it can be more than one level.
                         carItemUI.SetItem(SlotManager.Instance.GetCarItemById(carItemUI.item.ID + getUpgradeNum(carItemUI.item.ID)));
-                        GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                        GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
 
                         // A new highest level unlocks the preview and the select panel, then shows
                         // the new-car panel. maxCarLevel is updated before the panel opens.
@@ -317,7 +317,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
                     Destroy(SlotManager.Instance.pickSlot.carItemUI.gameObject);
                     SlotManager.Instance.pickSlot.carItemUI = null;
                     SlotPanel.Instance.PlayTrashPs();
-                    GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutccputSpeed());
+                    GameController.EventDispatcher.DispatchEvent<decimal>("event_outputspeed", SlotPanel.Instance.UpdateOutputSpeed());
                     SoundControl.Instance.PlaySoundUI("BuyCar");
                 }
             }
@@ -334,7 +334,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
         {
             // Touching any slot during auto-merge pauses it. It also stops the current auto move
             // if that tween is still playing.
-            GameController.isAutoCopmosePause = true;
+            GameController.isAutoComposePause = true;
             SlotManager.Instance.BreakAutoCompose();
         }
     }
@@ -354,7 +354,7 @@ public class Slot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IP
     {
         if (eventData != null && GameController.isAutoCompose)
         {
-            GameController.isAutoCopmosePause = false;
+            GameController.isAutoComposePause = false;
         }
         if (carItemUI != null)
         {

@@ -78,7 +78,7 @@ public class SlotPanel : MonoBehaviour
         // off is dropped; only open pausing panels keep it paused.
         if (GameController.isAutoCompose && !wasAutoCompose)
         {
-            GameController.isAutoCopmosePause = GameController.isAutoCompPausePanelNum > 0;
+            GameController.isAutoComposePause = GameController.isAutoCompPausePanelNum > 0;
         }
         wasAutoCompose = GameController.isAutoCompose;
         TryAutoCompose();
@@ -159,7 +159,7 @@ public class SlotPanel : MonoBehaviour
     /// <summary>
     /// Coins per second of all the cars on the board.
     /// </summary>
-    public decimal UpdateOutccputSpeed()
+    public decimal UpdateOutputSpeed()
     {
         decimal speed = 0;
         foreach (Slot slot in slots)
@@ -256,7 +256,7 @@ public class SlotPanel : MonoBehaviour
     /// </summary>
     private void TryAutoCompose()
     {
-        if (!GameController.isAutoCompose || GameController.isAutoCopmosePause || autoFrom != null
+        if (!GameController.isAutoCompose || GameController.isAutoComposePause || autoFrom != null
             || SlotManager.Instance.IsPickedItem || Time.time < nextAutoTime)
             return;
         for (int i = 0; i < slots.Length; i++)

@@ -101,7 +101,7 @@ public class ToolController : MonoBehaviour
         }
 
         if (!isFront)
-            FrontContrller();
+            FrontController();
 
         // Runs every frame whatever the crosshair state, so hurt flashes always expire.
         PlayerHurtImeTimer();
@@ -183,7 +183,7 @@ public class ToolController : MonoBehaviour
     /// Eases each arm toward its target every frame; a factor of 20 closes about a third of the gap
     /// per frame at 60 fps.
     /// </summary>
-    private void FrontContrller()
+    private void FrontController()
     {
         frontTop.anchoredPosition = Vector2.Lerp(frontTop.anchoredPosition, frontTopTempPos, Time.deltaTime * 20f);
         frontDown.anchoredPosition = Vector2.Lerp(frontDown.anchoredPosition, frontDownTempPos, Time.deltaTime * 20f);
