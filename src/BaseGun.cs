@@ -67,8 +67,8 @@ public class BaseGun : MonoBehaviour
     {
         // Seconds between shots. For example, 600 rounds per minute gives 60 / 600 = 0.1 s.
         // fireRate must be above zero.
-        fireWaitTime = (float)60 / fireRate;
-        curBulletNum = (int)bulletNum;
+        fireWaitTime = 60f / fireRate;
+        curBulletNum = bulletNum;
         
         // The crosshair animation never outlasts one shot interval and is capped at 0.3 s. An
         // interval of 0.1 s stays 0.1; an interval of 1 s becomes 0.3.
@@ -446,7 +446,7 @@ public class BaseGun : MonoBehaviour
     {
         fireing = false;
         isButtonDown = false;
-        curBulletNum = (int)bulletNum;
+        curBulletNum = bulletNum;
         isReloading = false;
 
         switch (gunType)

@@ -131,7 +131,7 @@ public class OfflineRewardPanel : BasePanel
         }
         else
         {
-            value = (999).ToString("f2") + "t";
+            value = 999.ToString("f2") + "t";
         }
         return value;
     }
