@@ -207,11 +207,11 @@ public class EnemyController : MonoBehaviour
         // Even odds: integer Range(0,2) returns 0 or 1.
         if (UnityEngine.Random.Range(0,2) == 0)
         {
-            animator.SetTrigger($"Dead");
+            animator.SetTrigger("Dead");
         }
         else
         {
-            animator.SetTrigger($"Dead_Head");
+            animator.SetTrigger("Dead_Head");
         }
 
         fireEffect.SetActive(false);

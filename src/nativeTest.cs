@@ -35,10 +35,10 @@ public class nativeTest : MonoBehaviour
             VELMENEX.SDK.oppo.mobad.NativeData shown = data;
             FileCache.Get(data.iconUrl, (Sprite sp) =>
             {
-                if (shown == data) icon.sprite = sp;  ;
+                if (shown == data) icon.sprite = sp;
             });
             FileCache.Get(data.imgUrl, (Sprite sp) =>{
-                if (shown == data) image.sprite = sp; ;
+                if (shown == data) image.sprite = sp;
             });
             FileCache.Get(data.logoUrl, (Sprite sp) =>
             {
